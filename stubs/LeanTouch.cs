@@ -1,0 +1,3 @@
+// Stand-in for Lean Touch: CameraManager only names its namespace.
+namespace Lean.Touch {
+}
