@@ -1,3 +1,3 @@
-// Stand-in for Lean Touch: CameraManager only names its namespace.
+// Stand-in for Lean Touch, whose namespace CameraManager names.
 namespace Lean.Touch {
 }
