@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using CustomTools;
+using ObveTo;
 using UnityEngine;
 using Xunit;
 
@@ -10,16 +11,11 @@ public class ObveToTests {
         for (int i = 0; i < p_count; i++) PlayerLoop.RunFrame(0.25f);
     }
 
-    private static ToolManager Tools() {
-        new GameObject().AddComponent<ToolManager>();
-        Frames(1);
-        return ToolManager.Instance;
-    }
-
     [Fact]
     public void DelayActionRunsOnceAfterTheDelay() {
         int runs = 0;
-        Tools().DelayAction(() => runs++, 0.5f);
+        Scene.Load();
+        ToolManager.Instance.DelayAction(() => runs++, 0.5f);
         Frames(1);
         Assert.Equal(0, runs);
         Frames(2);
@@ -46,30 +42,72 @@ public class ObveToTests {
     [Fact]
     public void FadesReachTheirAlphaOverTheDurationAndANewFadeStopsTheOld() {
         CanvasGroup group = new GameObject().AddComponent<CanvasGroup>();
-        int fadedIn = 0, fadedOut = 0;
-        ToolManager.DoTweenFadeInCanvasGroup(group, 0.5f, () => fadedIn++);
+        int calls = 0;
+        ToolManager.DoTweenFadeInCanvasGroup(group, 0.5f, () => calls++);
         Frames(1);
-        Assert.Equal((0.5f, true), (group.alpha, group.gameObject.activeSelf));
+        Assert.Equal((0.5f, true, 0), (group.alpha, group.gameObject.activeSelf, calls));
         Frames(2);
-        Assert.Equal((1f, 1), (group.alpha, fadedIn));
-        ToolManager.DoTweenFadeInCanvasGroup(group, 0.5f, () => fadedIn++);
+        Assert.Equal((1f, 1), (group.alpha, calls));
+        ToolManager.DoTweenFadeInCanvasGroup(group, 0.5f, () => calls += 10);
         Frames(1);
-        ToolManager.DoTweenFadeOutCanvasGroup(group, 0.5f, () => fadedOut++);
+        ToolManager.DoTweenFadeOutCanvasGroup(group, 0.5f, () => calls++);
         Frames(4);
-        Assert.Equal((0f, false, 1, 1), (group.alpha, group.gameObject.activeSelf, fadedIn, fadedOut));
+        Assert.Equal((0f, false, 2), (group.alpha, group.gameObject.activeSelf, calls));
     }
 
     [Fact]
     public void LookAtTargetTurnsBySpeedTimesDeltaTimeAndKeepsALockedAxisFlat() {
-        ToolManager tools = Tools();
+        Scene.Load();
+        Frames(1);
+        ToolManager tools = ToolManager.Instance;
         Transform turned = new GameObject().transform, target = new GameObject().transform;
         target.position = new Vector3(4, 3, 0);
         tools.LookAtTarget(turned, target, 0.4f);
-        Assert.Equal(2 * MathF.Sin(0.05f), Vector3.Distance(turned.forward, Vector3.forward), 4);
+        Assert.Equal(0.1f, MathF.Acos(turned.forward.z), 4);
         Rigidbody body = new GameObject().AddComponent<Rigidbody>();
         tools.LookAtTarget(body, target, 100);
         Assert.Equal(new Vector3(0.8f, 0.6f, 0), body.transform.forward);
         tools.LookAtTarget(body, target, 100, false, true);
         Assert.Equal(Vector3.right, body.transform.forward);
+    }
+
+    [Fact]
+    public void CameraStartsAtItsOffsetsAndFollowsThePlayer() {
+        GameObject player = Scene.Load();
+        Assert.Equal(new Vector3(0, 8, -5), CameraManager.Instance.transform.position);
+        player.transform.position = new Vector3(3, 0, 1);
+        Frames(1);
+        Assert.Equal(new Vector3(3, 8, -4), CameraManager.Instance.transform.position);
+    }
+
+    [Fact]
+    public void ChangeTargetPansAtSpeedCallsBackAndFollowsUntilPannedBack() {
+        Scene.Load();
+        Frames(1);
+        CameraManager camera = CameraManager.Instance;
+        Transform target = new GameObject().transform;
+        target.position = new Vector3(4, 0, 0);
+        camera.NewTarget = target;
+        int arrived = 0;
+        camera.ChangeTarget(false, 4, () => arrived++);
+        Frames(1);
+        Assert.Equal((new Vector3(2, 8, -5), 0), (camera.transform.position, arrived));
+        target.position = new Vector3(4, 0, 2);
+        Frames(4);
+        Assert.Equal((new Vector3(4, 8, -3), 1), (camera.transform.position, arrived));
+        camera.ChangeTarget(true, 10);
+        Frames(3);
+        Assert.Equal(new Vector3(0, 8, -5), camera.transform.position);
+    }
+
+    [Fact]
+    public void ShakeCameraMovesTheCameraThenPutsItBackAtRest() {
+        Scene.Load();
+        Transform cam = CameraManager.Instance.Cam.transform;
+        CameraManager.Instance.ShakeCamera();
+        Frames(1);
+        Assert.NotEqual(Vector3.zero, cam.localPosition);
+        Frames(4);
+        Assert.Equal(Vector3.zero, cam.localPosition);
     }
 }

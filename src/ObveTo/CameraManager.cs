@@ -21,6 +21,7 @@ namespace ObveTo {
         [SerializeField] private float m_cameraZOffset;
 
         public Camera Cam { get { return m_cam; } }
+        public Transform NewTarget { set { m_newTarget = value; } }
 
         private bool m_isFollowTarget = true;
         private Transform m_newTarget;
