@@ -1,3 +1,2 @@
 // Stand-in for Lean Touch, whose namespace CameraManager names.
-namespace Lean.Touch {
-}
+namespace Lean.Touch;
