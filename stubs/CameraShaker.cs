@@ -1,4 +1,4 @@
-// Stand-in for EZ Camera Shake: shakes position, not rotation, as the engine stand-in keeps no roll.
+// Stand-in for EZ Camera Shake: shakes position only; the engine stand-in has no roll.
 using System;
 using System.Collections;
 using UnityEngine;

@@ -49,8 +49,9 @@ public class ObveToTests {
         Frames(2);
         Assert.Equal((1f, 1), (group.alpha, calls));
         ToolManager.DoTweenFadeInCanvasGroup(group, 0.5f, () => calls += 10);
-        Frames(1);
         ToolManager.DoTweenFadeOutCanvasGroup(group, 0.5f, () => calls++);
+        Frames(1);
+        Assert.True(group.gameObject.activeSelf);
         Frames(4);
         Assert.Equal((0f, false, 2), (group.alpha, group.gameObject.activeSelf, calls));
     }

@@ -72,8 +72,8 @@ namespace CustomTools {
         public static void DoTweenFadeOutCanvasGroup(CanvasGroup p_canvasGroup, float p_fadeDur, Action p_onCompleteCallback = null) {
             DOTween.Kill(p_canvasGroup.GetInstanceID() + "fadeCanvasGroup");
             p_canvasGroup.alpha = 1;
-            p_canvasGroup.gameObject.SetActive(false);
             p_canvasGroup.DOFade(0, p_fadeDur).OnComplete(() => {
+                p_canvasGroup.gameObject.SetActive(false);
                 p_onCompleteCallback?.Invoke();
             }).SetId(p_canvasGroup.GetInstanceID() + "fadeCanvasGroup");
         }
