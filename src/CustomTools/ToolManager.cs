@@ -11,8 +11,8 @@ using UnityEngine;
 namespace CustomTools {
     public class ToolManager : MonoInstance<ToolManager> {
 
-        public void DelayAction(Action p_action, float m_delay) {
-            StartCoroutine(DelayActionCor(p_action, m_delay));
+        public void DelayAction(Action p_action, float p_delay) {
+            StartCoroutine(DelayActionCor(p_action, p_delay));
         }
         public IEnumerator DelayActionCor(Action p_action, float p_delay) {
             yield return new WaitForSeconds(p_delay);
