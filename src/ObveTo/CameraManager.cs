@@ -33,7 +33,7 @@ namespace ObveTo {
         private float m_oldDistBetweenPlayers;
 
         protected override void OnEnable() {
-            Vector3 camPos = MonoInstance<GameManager>.Instance.Player.transform.position + Vector3.up * m_cameraHeightLimit + -Vector3.right * transform.right.x * m_cameraXOffset + -Vector3.forward * transform.forward.z * m_cameraZOffset + -Vector3.up * m_cameraYOffset;
+            Vector3 camPos = GameManager.Instance.Player.transform.position + Vector3.up * m_cameraHeightLimit + -Vector3.right * transform.right.x * m_cameraXOffset + -Vector3.forward * transform.forward.z * m_cameraZOffset + -Vector3.up * m_cameraYOffset;
             transform.position = camPos;
             EnableCameraFollow(true);
         }
@@ -48,7 +48,7 @@ namespace ObveTo {
                 Vector3 newTargetPos = Vector3.zero;
                 
                 if(p_isPlayerTarget) {
-                    newTargetPos = MonoInstance<GameManager>.Instance.Player.transform.position + Vector3.up * m_cameraHeightLimit;
+                    newTargetPos = GameManager.Instance.Player.transform.position + Vector3.up * m_cameraHeightLimit;
                 }
                 else {
                     newTargetPos = m_newTarget.position + Vector3.up * m_cameraHeightLimit;
@@ -70,7 +70,7 @@ namespace ObveTo {
         }
         private IEnumerator ChangeTargetCor(bool p_isPlayerTarget, float p_panSpeed, System.Action p_onComplete = null) {
             while (m_isChangingTarget) {
-                Vector3 target = p_isPlayerTarget ? MonoInstance<GameManager>.Instance.Player.transform.position : m_newTarget.position;
+                Vector3 target = p_isPlayerTarget ? GameManager.Instance.Player.transform.position : m_newTarget.position;
 
                 target += Vector3.up * m_cameraHeightLimit;
 
